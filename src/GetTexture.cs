@@ -25,8 +25,12 @@ public class GetTexture : MonoBehaviour {
 
         WWW www = new WWW(value);
 
-        // The texture is assigned only after the download finishes.
+        // The texture is assigned only after a download that succeeds; a failed one prints the error.
         yield return www;
+        if(www.error != null) {
+            print (www.error);
+            yield break;
+        }
         nettex.guiTexture.texture = www.texture;
     }
 }
